@@ -19,27 +19,27 @@ namespace PriviZo.Process
     /// </summary>
     public class TaskItem
     {
-        /// <summary>
-        /// Task and process items expose write-only properties. A WPF binding cannot read these
-        /// values, so the list columns get nothing through them.
-        /// </summary>
         public int HWND
         {
+            get { return iHWND; }
             set { iHWND = value; }
         }
 
         public int PID
         {
+            get { return iPID; }
             set { iPID = value; }
         }
 
         public string Name
         {
+            get { return strName; }
             set { strName = value; }
         }
 
         public string Path
         {
+            get { return strPath; }
             set { strPath = value; }
         }
 
@@ -71,20 +71,24 @@ namespace PriviZo.Process
     {
         public int PID
         {
+            get { return iPID; }
             set { iPID = value; }
         }
         public string Name
         {
+            get { return strName; }
             set { strName = value; }
         }
 
         public string Path
         {
+            get { return strPath; }
             set { strPath = value; }
         }
 
         public string Describe
         {
+            get { return strDescribe; }
             set { strDescribe = value; }
         }
 
@@ -142,6 +146,29 @@ namespace PriviZo.Process
         internal ListView lstTask;
         internal GridViewColumn clhTskName;
         internal GridViewColumn clhTskPath;
+        #endregion
+
+        #region 宿主服务
+        /// <summary>
+        /// 宿主程序
+        /// </summary>
+        private IApplication mApplication;
+        /// <summary>
+        /// 语言服务
+        /// </summary>
+        private ILanguageService mLanguageService;
+        /// <summary>
+        /// 日志服务
+        /// </summary>
+        private ILogService mLogService;
+        /// <summary>
+        /// 设备服务
+        /// </summary>
+        private IDeviceService _DeviceService;
+        /// <summary>
+        /// 当前设备
+        /// </summary>
+        private IDevice mDevice;
         #endregion
 
         /// <summary>
@@ -244,6 +271,56 @@ namespace PriviZo.Process
         protected WPFBaseForm OwnerForm
         {
             get { return _OwnerForm; }
+        }
+
+        /// <summary>
+        /// 宿主程序
+        /// </summary>
+        public IApplication Application
+        {
+            get { return mApplication; }
+            set { mApplication = value; }
+        }
+
+        /// <summary>
+        /// 语言服务
+        /// </summary>
+        public ILanguageService LanguageService
+        {
+            get { return mLanguageService; }
+            set { mLanguageService = value; }
+        }
+
+        /// <summary>
+        /// 日志服务
+        /// </summary>
+        public ILogService LogService
+        {
+            get { return mLogService; }
+            set { mLogService = value; }
+        }
+
+        /// <summary>
+        /// 设备服务,设置后取得当前设备并初始化
+        /// </summary>
+        public IDeviceService DeviceService
+        {
+            get { return _DeviceService; }
+            set
+            {
+                _DeviceService = value;
+                mDevice = value == null ? null : value.CurrentDevice;
+                if (mDevice != null)
+                    InitialControl();
+            }
+        }
+
+        /// <summary>
+        /// 当前设备
+        /// </summary>
+        public IDevice Device
+        {
+            get { return mDevice; }
         }
 
         /// <summary>
@@ -370,6 +447,288 @@ namespace PriviZo.Process
         /// </summary>
         private void InitData()
         {
+            if (mIsInitData)
+                return;
+
+            mProcessProvider = ProcessProviderFactory.ProcessProvider(mDevice);
+
+            mlstTask = new System.Collections.ObjectModel.ObservableCollection<TaskItem>();
+            mlstProcess = new System.Collections.ObjectModel.ObservableCollection<ProcessItem>();
+            lstTask.ItemsSource = mlstTask;
+            lstProcess.ItemsSource = mlstProcess;
+
+            mIsInitData = true;
+            RefreshTaskHandler(null);
+            RefreshProcessHandler(null);
         }
+
+        /// <summary>
+        /// 载入界面
+        /// </summary>
+        private void InitializeComponent()
+        {
+            FrameworkElement root = (FrameworkElement)System.Windows.Application.LoadComponent(
+                new Uri("/PriviZo.Process;component/Process/ProcessControl.xaml", UriKind.Relative));
+            Content = root;
+
+            lblProcessHeader = (TextBlock)root.FindName("lblProcessHeader");
+            tlbTask = (StackPanel)root.FindName("tlbTask");
+            btnKillTask = (RichCommandButton)root.FindName("btnKillTask");
+            btnRefreshTask = (RichCommandButton)root.FindName("btnRefreshTask");
+            btnDisplayTask = (RichCommandButton)root.FindName("btnDisplayTask");
+            btnKillAllTask = (RichCommandButton)root.FindName("btnKillAllTask");
+            tlbProcess = (StackPanel)root.FindName("tlbProcess");
+            btnKillProcess = (RichCommandButton)root.FindName("btnKillProcess");
+            btnRefreshProcess = (RichCommandButton)root.FindName("btnRefreshProcess");
+            tvwGroupList = (WPFTreeView)root.FindName("tvwGroupList");
+            lstProcess = (ListView)root.FindName("lstProcess");
+            clhProName = (GridViewColumn)root.FindName("clhProName");
+            clhProPath = (GridViewColumn)root.FindName("clhProPath");
+            clhProDesc = (GridViewColumn)root.FindName("clhProDesc");
+            lstTask = (ListView)root.FindName("lstTask");
+            clhTskName = (GridViewColumn)root.FindName("clhTskName");
+            clhTskPath = (GridViewColumn)root.FindName("clhTskPath");
+
+            tvwGroupList.SelectedItemChanged += tvwGroupList_SelectedItemChanged;
+        }
+
+        /// <summary>
+        /// 切换任务/进程分组
+        /// </summary>
+        private void tvwGroupList_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            TreeViewItem item = e.NewValue as TreeViewItem;
+            if (item == null)
+                return;
+
+            bool isTask = "Task".Equals(item.Tag);
+            Visibility taskVisibility = isTask ? Visibility.Visible : Visibility.Collapsed;
+            Visibility processVisibility = isTask ? Visibility.Collapsed : Visibility.Visible;
+            tlbTask.Visibility = taskVisibility;
+            lstTask.Visibility = taskVisibility;
+            tlbProcess.Visibility = processVisibility;
+            lstProcess.Visibility = processVisibility;
+
+            lblProcessHeader.Text = isTask
+                ? GetLanguageString("PlugIn.Process.Header.Task", "任务")
+                : GetLanguageString("PlugIn.Process.Header.Process", "进程");
+        }
+
+        /// <summary>
+        /// 初始化右键菜单
+        /// </summary>
+        private void InitContextMenu()
+        {
+            mniRefreshProcess = CreateMenuItem("PlugIn.Process.Menu.RefreshProcess", "刷新进程", RefreshProcessCommand);
+            mniKillProcess = CreateMenuItem("PlugIn.Process.Menu.KillProcess", "结束进程", KillProcessCommand);
+            mProcessContextMenu = new System.Windows.Controls.ContextMenu();
+            mProcessContextMenu.Items.Add(mniRefreshProcess);
+            mProcessContextMenu.Items.Add(mniKillProcess);
+            lstProcess.ContextMenu = mProcessContextMenu;
+
+            mniRefreshTask = CreateMenuItem("PlugIn.Process.Menu.RefreshTask", "刷新任务", RefreshTaskCommand);
+            mniKillTask = CreateMenuItem("PlugIn.Process.Menu.KillTask", "结束任务", KillTaskCommand);
+            mniKillAllTask = CreateMenuItem("PlugIn.Process.Menu.KillAllTask", "结束所有任务", KillAllTaskCommand);
+            mniDisplayTask = CreateMenuItem("PlugIn.Process.Menu.DisplayTask", "显示任务", DisplayTaskCommand);
+            mTaskContextMenu = new System.Windows.Controls.ContextMenu();
+            mTaskContextMenu.Items.Add(mniRefreshTask);
+            mTaskContextMenu.Items.Add(mniKillTask);
+            mTaskContextMenu.Items.Add(mniKillAllTask);
+            mTaskContextMenu.Items.Add(mniDisplayTask);
+            lstTask.ContextMenu = mTaskContextMenu;
+        }
+
+        /// <summary>
+        /// 创建绑定命令的菜单项
+        /// </summary>
+        private MenuItem CreateMenuItem(string key, string defaultText, DefaultCommand command)
+        {
+            MenuItem item = new MenuItem();
+            item.Header = GetLanguageString(key, defaultText);
+            item.Command = command;
+            return item;
+        }
+
+        #region 进程命令
+        /// <summary>
+        /// 刷新进程
+        /// </summary>
+        private void RefreshProcessHandler(CommandItem item)
+        {
+            try
+            {
+                mlstProcess.Clear();
+                foreach (ProcessInfo info in mProcessProvider.GetProcessList())
+                {
+                    ProcessItem process = new ProcessItem();
+                    process.PID = info.PID;
+                    process.Name = info.Name;
+                    process.Path = info.Path;
+                    if (mlstProcessDescribe.ContainsKey(info.Name))
+                        process.Describe = (string)mlstProcessDescribe[info.Name];
+                    mlstProcess.Add(process);
+                }
+            }
+            catch (Exception exp)
+            {
+                WriteMessage("ProcessControl(RefreshProcessHandler):" + exp.Message);
+                WriteException(exp);
+            }
+        }
+
+        private bool CanExecutedRefreshProcess(CommandItem item)
+        {
+            return mIsInitData;
+        }
+
+        /// <summary>
+        /// 结束选中的进程
+        /// </summary>
+        private void KillProcessHandler(CommandItem item)
+        {
+            try
+            {
+                mProcessProvider.KillProcess(((ProcessItem)lstProcess.SelectedItem).PID);
+            }
+            catch (Exception exp)
+            {
+                WriteMessage("ProcessControl(KillProcessHandler):" + exp.Message);
+                WriteException(exp);
+            }
+            RefreshProcessHandler(item);
+        }
+
+        private bool CanExecutedKillProcess(CommandItem item)
+        {
+            return lstProcess.SelectedItem != null;
+        }
+        #endregion
+
+        #region 任务命令
+        /// <summary>
+        /// 刷新任务
+        /// </summary>
+        private void RefreshTaskHandler(CommandItem item)
+        {
+            try
+            {
+                mlstTask.Clear();
+                foreach (TaskInfo info in mProcessProvider.GetTaskList())
+                {
+                    TaskItem task = new TaskItem();
+                    task.HWND = info.HWND;
+                    task.PID = info.PID;
+                    task.Name = info.Name;
+                    task.Path = info.Path;
+                    mlstTask.Add(task);
+                }
+            }
+            catch (Exception exp)
+            {
+                WriteMessage("ProcessControl(RefreshTaskHandler):" + exp.Message);
+                WriteException(exp);
+            }
+        }
+
+        private bool CanExecutedRefreshTask(CommandItem item)
+        {
+            return mIsInitData;
+        }
+
+        /// <summary>
+        /// 结束选中的任务
+        /// </summary>
+        private void KillTaskHandler(CommandItem item)
+        {
+            try
+            {
+                mProcessProvider.KillTask(((TaskItem)lstTask.SelectedItem).HWND);
+            }
+            catch (Exception exp)
+            {
+                WriteMessage("ProcessControl(KillTaskHandler):" + exp.Message);
+                WriteException(exp);
+            }
+            RefreshTaskHandler(item);
+        }
+
+        private bool CanExecutedKillTask(CommandItem item)
+        {
+            return lstTask.SelectedItem != null;
+        }
+
+        /// <summary>
+        /// 结束所有任务
+        /// </summary>
+        private void KillAllTaskHandler(CommandItem item)
+        {
+            try
+            {
+                mProcessProvider.KillAllTask();
+            }
+            catch (Exception exp)
+            {
+                WriteMessage("ProcessControl(KillAllTaskHandler):" + exp.Message);
+                WriteException(exp);
+            }
+            RefreshTaskHandler(item);
+        }
+
+        private bool CanExecutedKillAllTask(CommandItem item)
+        {
+            return mlstTask != null && mlstTask.Count > 0;
+        }
+
+        /// <summary>
+        /// 在设备上显示选中的任务
+        /// </summary>
+        private void DisplayTaskHandler(CommandItem item)
+        {
+            try
+            {
+                mProcessProvider.DisplayTask(((TaskItem)lstTask.SelectedItem).HWND);
+            }
+            catch (Exception exp)
+            {
+                WriteMessage("ProcessControl(DisplayTaskHandler):" + exp.Message);
+                WriteException(exp);
+            }
+        }
+
+        private bool CanExecutedDisplayTask(CommandItem item)
+        {
+            return lstTask.SelectedItem != null;
+        }
+        #endregion
+
+        #region 语言与日志
+        /// <summary>
+        /// 取得语言字符串,没有语言服务时返回默认值
+        /// </summary>
+        private string GetLanguageString(string key, string defaultValue)
+        {
+            if (mLanguageService == null)
+                return defaultValue;
+            return mLanguageService.GetLanguageString(key, defaultValue);
+        }
+
+        /// <summary>
+        /// 写日志信息
+        /// </summary>
+        private void WriteMessage(string message)
+        {
+            if (mLogService != null)
+                mLogService.WriteMessage(message);
+        }
+
+        /// <summary>
+        /// 写异常日志
+        /// </summary>
+        private void WriteException(Exception exp)
+        {
+            if (mLogService != null)
+                mLogService.WriteException(exp);
+        }
+        #endregion
     }
 }

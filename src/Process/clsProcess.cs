@@ -41,8 +41,10 @@ namespace Process
         {
             try
             {
-                // Flags of 0 send a key-down event for bVk; no key-up event is sent here.
+                // Flags of 0 send a key-down event for bVk, and flags of 2 (KEYEVENTF_KEYUP) the
+                // key-up that releases it.
                 keybd_event(bVk, 0, 0, 0);
+                keybd_event(bVk, 0, 2, 0);
             }
             catch (Exception ex)
             {
@@ -151,6 +153,9 @@ namespace Process
         public bool GPRSOn(out string msg)
         {
             bool flag = false;
+            // msg keeps the text set by the last SIM check or dial, and stays empty when the
+            // hangup fails.
+            msg = "";
             // Every dial attempt starts from a hung-up link. If the hangup reports failure, no
             // dial is tried and false is returned.
             if (GPRS.classGPRS.HangupAll())
@@ -165,9 +170,6 @@ namespace Process
                         break;
                 }
             }
-            // msg is cleared on every path, so callers never receive the text set by the SIM
-            // checks or the dial.
-            msg = "";
             return flag;
         }
         public bool isConnect()

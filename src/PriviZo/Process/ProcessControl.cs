@@ -416,14 +416,14 @@ namespace PriviZo.Process
 			}
 
             //异步命令实现
-            RefreshProcessCommand = new DefaultCommand(new Action<WPFUILib.CommandItem>(RefreshProcessHandler), new Func<CommandItem, bool>(CanExecutedRefreshProcess));
+            RefreshProcessCommand = new DefaultCommand(RefreshProcessHandler, CanExecutedRefreshProcess);
             // Each command pairs a handler with a CanExecute predicate. Buttons and keys bound to
             // the same command object are enabled and disabled together.
-            RefreshTaskCommand = new DefaultCommand(new Action<WPFUILib.CommandItem>(RefreshTaskHandler), new Func<CommandItem, bool>(CanExecutedRefreshTask));
-            DisplayTaskCommand = new DefaultCommand(new Action<WPFUILib.CommandItem>(DisplayTaskHandler), new Func<CommandItem, bool>(CanExecutedDisplayTask));
-            KillProcessCommand = new DefaultCommand(new Action<WPFUILib.CommandItem>(KillProcessHandler), new Func<CommandItem, bool>(CanExecutedKillProcess));
-            KillTaskCommand = new DefaultCommand(new Action<WPFUILib.CommandItem>(KillTaskHandler), new Func<CommandItem, bool>(CanExecutedKillTask));
-            KillAllTaskCommand = new DefaultCommand(new Action<WPFUILib.CommandItem>(KillAllTaskHandler), new Func<CommandItem, bool>(CanExecutedKillAllTask));
+            RefreshTaskCommand = new DefaultCommand(RefreshTaskHandler, CanExecutedRefreshTask);
+            DisplayTaskCommand = new DefaultCommand(DisplayTaskHandler, CanExecutedDisplayTask);
+            KillProcessCommand = new DefaultCommand(KillProcessHandler, CanExecutedKillProcess);
+            KillTaskCommand = new DefaultCommand(KillTaskHandler, CanExecutedKillTask);
+            KillAllTaskCommand = new DefaultCommand(KillAllTaskHandler, CanExecutedKillAllTask);
 
             //把命令对象和UI相关联
             btnRefreshTask.OperateCommand = RefreshTaskCommand;

@@ -9,7 +9,7 @@ namespace Process
         /// <summary>
         /// Directory that holds the executing assembly.
         /// </summary>
-        private string sysPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase.ToString());
+        private string sysPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
         public clsProcess()
         {
             try
@@ -200,8 +200,7 @@ namespace Process
                 // The URL is reapplied from the configuration before each login, so a changed
                 // setting takes effect on the next call.
                 Service.clsWebService.Instance.SetUrl = IniFileCF.clsInfoPar.Instance.WebServiceUrl;
-                string[] userArray = Service.clsWebService.Instance.LoginNew(userName, userpassword);
-                return userArray;
+                return Service.clsWebService.Instance.LoginNew(userName, userpassword);
             }
             catch (Exception ex)
             {

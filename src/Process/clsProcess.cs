@@ -36,7 +36,7 @@ namespace Process
         }
         #region 透過鍵盤輸入
         [DllImport("Coredll.dll")]
-        private static extern int SipShowIM(int flages);
+        private static extern int SipShowIM(int flags);
         public void SendKeys(byte bVk)
         {
             try
@@ -53,15 +53,15 @@ namespace Process
         }
         [DllImport("Coredll.dll")]
         private static extern void keybd_event(byte bVk, byte bScan, Int32 dwFlags, Int32 dwExtraInfo);
-        private const int vk_Key = 13;
+        private const int vk_Return = 13;
         [DllImport("Coredll.dll")]
         private static extern short GetAsyncKeyState(int vKey);
         public short GetKeyState()
         {
             try
             {
-                // Polls the key held in vk_Key. Returns 0 if the call throws.
-                return GetAsyncKeyState(vk_Key);
+                // Polls the Enter key (vk_Return). Returns 0 if the call throws.
+                return GetAsyncKeyState(vk_Return);
             }
             catch (Exception ex)
             {
